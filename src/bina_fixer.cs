@@ -1,0 +1,37 @@
+using UnityEngine;
+
+/// <summary>
+/// Runs in edit mode too, so tagged objects are moved and rescaled in the editor as well as in
+/// play.
+/// </summary>
+[ExecuteInEditMode]
+public class bina_fixer : MonoBehaviour
+{
+    public GameObject[] turqbina;
+    public GameObject[] violetbina;
+    // Start is called before the first frame update
+    void Awake()
+    {
+        violetbina = GameObject.FindGameObjectsWithTag("violetbina");
+        turqbina = GameObject.FindGameObjectsWithTag("turqbina");
+        Debug.Log("true");
+
+        foreach(GameObject i in turqbina){
+            i.transform.position = new Vector3(i.transform.position.x, -2f, i.transform.position.z);
+            i.transform.localScale = new Vector3(150,150,400);
+        }
+
+        foreach(GameObject i in violetbina){
+            i.transform.position = new Vector3(i.transform.position.x, -2f, i.transform.position.z);
+            i.transform.localScale = new Vector3(150,150,400);
+            // Violet objects also get a 180-degree turn about Y and -90 degrees about X.
+            i.transform.rotation = Quaternion.Euler(-90,i.transform.rotation.eulerAngles.y + 180,0);
+        }
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}
