@@ -9,6 +9,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Unity.MLAgents;
 using TMPro;
+using Cinemachine;
 
 /// <summary>
 /// Plays the engine's part: opens MainMenu, takes the player's typed commands one a line, runs the
@@ -67,6 +68,11 @@ public class Session
                 case "speed":
                     GameObject moving = Find(w[1]);
                     moving.GetComponent<Rigidbody>().velocity = moving.transform.forward * Number(w[2]);
+                    // The wheels roll with it: radius 0.35.
+                    foreach (WheelCollider wheel in moving.GetComponentsInChildren<WheelCollider>())
+                    {
+                        wheel.rpm = Number(w[2]) / (2 * Mathf.PI * 0.35f) * 60;
+                    }
                     break;
                 case "enter": Touch(Find(w[1]), Find(w[2]), "OnTriggerEnter"); break;
                 case "stay": Touch(Find(w[1]), Find(w[2]), "OnTriggerStay"); break;
@@ -163,7 +169,7 @@ public class Session
     {
         Vector3 angles = g.transform.eulerAngles;
         output.AppendLine(g.name + " at " + g.transform.position + ", heading " + F(angles.y) + ", pitch " + F(angles.x)
-            + (g.activeInHierarchy ? "" : ", inactive"));
+            + (g.transform.localScale.x != 1 ? ", scale " + g.transform.localScale : "") + (g.activeInHierarchy ? "" : ", inactive"));
         Rigidbody rb = g.GetComponent<Rigidbody>();
         if (rb != null)
         {
@@ -193,6 +199,8 @@ public class Session
                 output.AppendLine("  mixer " + string.Join(", ", mixer.floats.Select(p => p.Key + " " + F(p.Value))));
             }
         }
+        CinemachineFreeLook freeLook = g.GetComponent<CinemachineFreeLook>();
+        if (freeLook != null) { output.AppendLine("  y axis " + F(freeLook.m_YAxis.Value)); }
         Agent agent = g.GetComponent<Agent>();
         if (agent != null)
         {

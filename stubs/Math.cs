@@ -98,12 +98,13 @@ namespace UnityEngine
         {
             get
             {
-                float m02 = 2 * (x * z + y * w), m22 = 1 - 2 * (x * x + y * y);
-                float m10 = 2 * (x * y + z * w), m11 = 1 - 2 * (x * x + z * z), m12 = 2 * (y * z - x * w);
-                float m00 = 1 - 2 * (y * y + z * z), m20 = 2 * (x * z - y * w);
-                double pitch = Math.Asin(Mathf.Clamp(-m12, -1f, 1f));
+                double m02 = 2.0 * (x * z + y * w), m22 = 1 - 2.0 * (x * x + y * y);
+                double m10 = 2.0 * (x * y + z * w), m11 = 1 - 2.0 * (x * x + z * z), m12 = 2.0 * (y * z - x * w);
+                double m00 = 1 - 2.0 * (y * y + z * z), m20 = 2.0 * (x * z - y * w);
+                double cosPitch = Math.Sqrt(m10 * m10 + m11 * m11);
+                double pitch = Math.Atan2(-m12, cosPitch);
                 double yaw, roll;
-                if (Math.Abs(m12) < 0.9999f)
+                if (cosPitch > 1e-4)
                 {
                     yaw = Math.Atan2(m02, m22);
                     roll = Math.Atan2(m10, m11);
@@ -120,7 +121,7 @@ namespace UnityEngine
         {
             float degrees = (float)(radians * Mathf.Rad2Deg) % 360f;
             if (degrees <= 0) { degrees += 360f; }
-            return degrees >= 359.9999f ? 0f : degrees;
+            return degrees >= 359.999f ? 0f : degrees;
         }
     }
 
