@@ -36,6 +36,7 @@ public class Effect : MonoBehaviour
         Material[] grid_black = { black, grid.GetComponent<MeshRenderer>().materials[1] };
         Material[] grid_white = { white, grid.GetComponent<MeshRenderer>().materials[1] };
         Material[] bina1_org = bina1.GetComponent<MeshRenderer>().materials;
+        Material[] bina2_org = bina2.GetComponent<MeshRenderer>().materials;
         Material[] bina3_org = bina3.GetComponent<MeshRenderer>().materials;
         // Building arrays have three slots and only the middle one flashes; the outer two reuse
         // bina1's first material.
@@ -73,8 +74,7 @@ public class Effect : MonoBehaviour
             //org
             grid.GetComponent<MeshRenderer>().materials = grid_org;
             bina1.GetComponent<MeshRenderer>().materials = bina1_org;
-            // bina2 gets bina1's original materials back, not its own.
-            bina2.GetComponent<MeshRenderer>().materials = bina1_org;
+            bina2.GetComponent<MeshRenderer>().materials = bina2_org;
             bina3.GetComponent<MeshRenderer>().materials = bina3_org;
             yield return new WaitForSeconds(2f);
         }

@@ -38,11 +38,11 @@ public class FacA2Level : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.P))
         {
             if (pauseLabel.activeSelf) { pauseLabel.SetActive(false); }
-            // P completes the level at once and saves "Level3" as done; the pause label is hidden
-            // first.
+            // P completes the level at once and saves "Level5", the key MissionStarter reads for this
+            // level, as done; the pause label is hidden first.
             Time.timeScale = 0;
             isComplete = true;
-            PlayerPrefs.SetInt("Level3", 1);
+            PlayerPrefs.SetInt("Level5", 1);
             failCompleteLabel.SetActive(true);
             fClabelText.text = "COMPLETED";
         }
