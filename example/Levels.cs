@@ -68,4 +68,61 @@ public static partial class Scenes
         Header();
         PlayerCar(canvas);
     }
+
+    // The drift car, DontHitPlayer, with its sliders and chase camera.
+    static GameObject DriftCar(Transform canvas, params System.Type[] more)
+    {
+        System.Type[] scripts = new System.Type[more.Length + 1];
+        scripts[0] = typeof(DontHitPlayer);
+        more.CopyTo(scripts, 1);
+        GameObject player = Car("Player", "Player", Vector3.zero, 0, scripts);
+        DontHitPlayer driving = player.GetComponent<DontHitPlayer>();
+        driving.gasSlider = Bar("gasSlider", canvas);
+        driving.speedSlider = Bar("speedSlider", canvas);
+        driving.cam = Obj("cam", player.transform, active: false);
+        return player;
+    }
+
+    // A timed drift with P to finish.
+    static void Drift()
+    {
+        Drift level = Obj("Drift").AddComponent<Drift>();
+        Transform canvas = LevelCanvas(out level.pauseLabel, out level.failCompleteLabel, out level.fClabelText);
+        level.timerText = Text("timerText", canvas);
+        DriftCar(canvas);
+    }
+
+    // Drift for a score to the Finish, among flashing buildings.
+    static void FAcA_2()
+    {
+        FacA2Level level = Obj("FacA2Level").AddComponent<FacA2Level>();
+        Transform canvas = LevelCanvas(out level.pauseLabel, out level.failCompleteLabel, out level.fClabelText);
+        level.timerText = Text("timerText", canvas);
+        DriftCounter counter = DriftCar(canvas, typeof(DriftCounter)).GetComponent<DriftCounter>();
+        counter.pauseLabel = level.pauseLabel;
+        counter.failCompleteLabel = level.failCompleteLabel;
+        counter.fClabelText = level.fClabelText;
+        counter.scoreText = Text("scoreText", canvas);
+        counter.multpSlider = Bar("multpSlider", canvas);
+        counter.multpText = Text("multpText", canvas);
+        GameObject finish = Obj("Finish", tag: "Finish");
+        finish.transform.position = new Vector3(0, 0, 300);
+        finish.AddComponent<Collider>().size = new Vector3(20, 5, 2);
+
+        Effect effect = Obj("Effect").AddComponent<Effect>();
+        effect.white = new Material("white");
+        effect.black = new Material("black");
+        GameObject[] buildings = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            buildings[i] = Obj("bina" + (i + 1));
+            buildings[i].AddComponent<MeshRenderer>().materials = new[] { new Material("wall" + (i + 1)), new Material("neon" + (i + 1)), new Material("roof" + (i + 1)) };
+        }
+        effect.bina1 = buildings[0];
+        effect.bina2 = buildings[1];
+        effect.bina3 = buildings[2];
+        effect.grid = Obj("grid");
+        effect.grid.AddComponent<MeshRenderer>().materials = new[] { new Material("lines"), new Material("floor") };
+        Obj("minimapCamera").AddComponent<FacA2Minimap>().transform.position = new Vector3(0, 80, 0);
+    }
 }
