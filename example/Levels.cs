@@ -125,4 +125,41 @@ public static partial class Scenes
         effect.grid.AddComponent<MeshRenderer>().materials = new[] { new Material("lines"), new Material("floor") };
         Obj("minimapCamera").AddComponent<FacA2Minimap>().transform.position = new Vector3(0, 80, 0);
     }
+
+    // A disk duel against an opponent car; the manager comes first, so its Start runs first.
+    static void Frisbee()
+    {
+        FrisbeeManager manager = Obj("FrisbeeManager").AddComponent<FrisbeeManager>();
+        Transform canvas = LevelCanvas(out manager.pauseLabel, out manager.failCompleteLabel, out manager.fClabelText);
+        Obj("Pause").AddComponent<Pause>().pauseLabel = manager.pauseLabel;
+        manager.playerSlider = Bar("playerSlider", canvas);
+        manager.npcSlider = Bar("npcSlider", canvas);
+        manager.playerSlider.value = manager.npcSlider.value = 1;
+        manager.CountdownText = Text("CountdownText", canvas);
+        GameObject hitAnim = Engine.MakePrefab(Obj("hitAnim"));
+        hitAnim.AddComponent<disk_hit_anim>();
+
+        manager.player = Car("Player", "Player", Vector3.zero, 0, typeof(sanddBox_player), typeof(DiskThrower), typeof(Player_DiskThrower));
+        Thrower(manager.player, "disk", new Vector3(0, 1, 2.5f));
+        manager.player.GetComponent<Player_DiskThrower>().getHitAnim = hitAnim;
+        manager.npc = Car("Npc", "npc", new Vector3(0, 0, 60), 180, typeof(Frisbee_NPC), typeof(DiskThrower));
+        Thrower(manager.npc, "disk_npc", new Vector3(0, 1, 2.5f));
+        manager.npc.GetComponent<Frisbee_NPC>().getHitAnim = hitAnim;
+    }
+
+    // The held disk in front of the car, and the prefab of the disks it throws.
+    static void Thrower(GameObject car, string diskTag, Vector3 at)
+    {
+        DiskThrower thrower = car.GetComponent<DiskThrower>();
+        thrower.diskPlace = Obj(diskTag + "Place", car.transform);
+        thrower.diskPlace.transform.localPosition = at;
+        thrower.diskPlace.AddComponent<MeshRenderer>().material = new Material(diskTag + "Color");
+        GameObject disk = Obj(diskTag, tag: diskTag);
+        disk.AddComponent<MeshRenderer>();
+        disk.AddComponent<TrailRenderer>();
+        disk.AddComponent<Rigidbody>();
+        disk.AddComponent<Collider>().size = new Vector3(1, 0.2f, 1);
+        disk.AddComponent<Disk>();
+        thrower.diskPrefab = Engine.MakePrefab(disk);
+    }
 }

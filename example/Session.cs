@@ -97,7 +97,11 @@ public class Session
 
     static float Number(string s) { return float.Parse(s, inv); }
     static KeyCode Key(string s) { return Enum.Parse<KeyCode>(s); }
-    static string F(float v) { return (v == 0 ? 0f : v).ToString("0.###", inv); }
+    static string F(float v)
+    {
+        string s = v.ToString("0.###", inv);
+        return s == "-0" ? "0" : s;
+    }
 
     // By GameObject name, an active one first; else by tag.
     static GameObject Find(string name)
