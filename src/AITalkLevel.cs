@@ -118,7 +118,7 @@ public class AITalkLevel : MonoBehaviour
 
     public void restart(){
         Time.timeScale = 1f;
-        SceneManager.LoadScene("Rabbit");
+        SceneManager.LoadScene("AITalk");
     }
 
     public void quit(){
