@@ -162,4 +162,45 @@ public static partial class Scenes
         disk.AddComponent<Disk>();
         thrower.diskPrefab = Engine.MakePrefab(disk);
     }
+
+    // A story told while the driving agent learns the track's checkpoints.
+    public static void AITalk()
+    {
+        AITalkLevel level = Obj("AITalkLevel").AddComponent<AITalkLevel>();
+        Transform canvas = LevelCanvas(out level.pauseLabel, out level.failCompleteLabel, out level.fClabelText);
+        level.storyText = Text("storyText", canvas);
+        level.strings = new[] { "AI: HELLO DRIVER.", "AI: FOLLOW THE ROAD." };
+        level.Stad_wall1 = Obj("Stad_wall1");
+        level.Stad_wall2 = Obj("Stad_wall2");
+        level.Stad_road = Obj("Stad_road");
+        foreach (GameObject stadium in new[] { level.Stad_wall1, level.Stad_wall2, level.Stad_road })
+        {
+            stadium.AddComponent<MeshRenderer>().material = new Material(stadium.name.ToLowerInvariant());
+        }
+        Obj("wall", tag: "AI_wall").AddComponent<Collider>().size = new Vector3(1, 3, 100);
+        level.Player = Car("Player", "Player", new Vector3(5, 0, 0), 0, typeof(sanddBox_player));
+        level.Player.GetComponent<sanddBox_player>().enabled = false;
+
+        CheckpointManager manager = Obj("CheckpointManager").AddComponent<CheckpointManager>();
+        manager.checkpoints = new List<GameObject>();
+        Vector3[] at = { new Vector3(0, 0, 40), new Vector3(40, 0, 80), new Vector3(0, 0, 120) };
+        for (int i = 0; i < at.Length; i++)
+        {
+            GameObject checkpoint = Obj("checkpoint" + i, manager.transform);
+            checkpoint.transform.position = at[i];
+            checkpoint.transform.rotation = Quaternion.Euler(0, 90 * i, 0);
+            checkpoint.AddComponent<Collider>().size = new Vector3(20, 5, 1);
+            checkpoint.AddComponent<CheckpointSingle>();
+            manager.checkpoints.Add(checkpoint);
+        }
+        Transform spawn = Obj("spawnPoint").transform;
+        spawn.position = new Vector3(0, 0, 20);
+        level.AI = Car("AI", "AI", spawn.position, 0, typeof(AI_Physics), typeof(AI_Agent));
+        manager.players = new List<GameObject> { level.AI };
+        AI_Agent agent = level.AI.GetComponent<AI_Agent>();
+        agent.discreteBranches = 2;
+        Set(agent, "spawnPoint", spawn);
+        Set(agent, "checkpointManager", manager.gameObject);
+        agent.enabled = false;
+    }
 }
