@@ -5,22 +5,12 @@ using Xunit;
 
 public class AITalkTests
 {
-    static Session Talk()
-    {
-        Session game = new Session();
-        game.Do("click Buttons.Level6", "wait 0.04");
-        return game;
-    }
+    static Session Talk() { return Play.From("Level6", "0.04"); }
 
     // Past the countdown, the agent's first episode begun.
-    static Session Begun()
-    {
-        Session game = Talk();
-        game.Do("wait 3.04");
-        return game;
-    }
+    static Session Begun() { return Play.From("Level6", "3.08"); }
 
-    static string Story(string screen) { return Regex.Match(screen, "storyText: \"([^\"]*)\"").Groups[1].Value; }
+    static string Story(string screen) { return Play.Text(screen, "storyText"); }
 
     [Fact]
     public void CountdownThenPlayerAndAgentAreEnabled()

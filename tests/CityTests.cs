@@ -3,13 +3,8 @@ using Xunit;
 
 public class CityTests
 {
-    static Session City()
-    {
-        Session game = new Session();
-        // The load, the city's first frame (Start, traffic spawned), then the traffic's first.
-        game.Do("click Buttons.playGame", "wait 0.06");
-        return game;
-    }
+    // The load, the city's first frame (Start, traffic spawned), then the traffic's first.
+    static Session City() { return Play.From("playGame", "0.06"); }
 
     [Fact]
     public void MainCarDrivesBrakesReversesAndSteers()

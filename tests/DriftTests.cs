@@ -6,14 +6,9 @@ using Xunit;
 
 public class DriftTests
 {
-    static Session Level(int number)
-    {
-        Session game = new Session();
-        game.Do("click Buttons.Level" + number, "wait 0.04");
-        return game;
-    }
+    static Session Level(int number) { return Play.From("Level" + number, "0.04"); }
 
-    static float Timer(string screen) { return float.Parse(Regex.Match(screen, "timerText: \"([^\"]*)\"").Groups[1].Value, CultureInfo.InvariantCulture); }
+    static float Timer(string screen) { return float.Parse(Play.Text(screen, "timerText"), CultureInfo.InvariantCulture); }
 
     [Fact]
     public void TimerCountsUpAndPCompletesTheLevel()

@@ -4,20 +4,10 @@ using Xunit;
 
 public class FrisbeeTests
 {
-    static Session Duel()
-    {
-        Session game = new Session();
-        game.Do("click Buttons.Level5", "wait 0.04");
-        return game;
-    }
+    static Session Duel() { return Play.From("Level5", "0.04"); }
 
     // Past the countdown, with both cars enabled.
-    static Session Started()
-    {
-        Session game = Duel();
-        game.Do("wait 3.04");
-        return game;
-    }
+    static Session Started() { return Play.From("Level5", "3.08"); }
 
     [Fact]
     public void CountdownKeepsBothCarsDisabled()

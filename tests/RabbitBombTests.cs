@@ -4,12 +4,7 @@ using Xunit;
 
 public class RabbitBombTests
 {
-    static Session Level(int number)
-    {
-        Session game = new Session();
-        game.Do("click Buttons.Level" + number, "wait 0.04");
-        return game;
-    }
+    static Session Level(int number) { return Play.From("Level" + number, "0.04"); }
 
     static Session RabbitBegun()
     {
@@ -18,7 +13,7 @@ public class RabbitBombTests
         return game;
     }
 
-    static string Text(string screen, string name) { return Regex.Match(screen, name + ": \"([^\"]*)\"").Groups[1].Value; }
+    static string Text(string screen, string name) { return Play.Text(screen, name); }
 
     [Fact]
     public void RabbitWaitsForThePlayerToEnterTheHeader()
