@@ -82,7 +82,7 @@ public class Session
                 case "prefs":
                     foreach (var pref in PlayerPrefs.all) { output.AppendLine(pref.Key + " = " + Convert.ToString(pref.Value, inv)); }
                     break;
-                case "gizmos": Gizmos_(output); break;
+                case "gizmos": DrawGizmos(output); break;
                 default: output.AppendLine("unknown command: " + w[0]); break;
             }
         }
@@ -214,7 +214,7 @@ public class Session
     }
 
     // The editor's gizmo pass: OnDrawGizmos on every active object.
-    static void Gizmos_(StringBuilder output)
+    static void DrawGizmos(StringBuilder output)
     {
         Gizmos.drawn.Clear();
         foreach (Behaviour b in Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Behaviour>()))
