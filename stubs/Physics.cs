@@ -75,7 +75,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public float distance;
-        public Vector3 point;
     }
 
     public static class Physics
@@ -101,7 +100,6 @@ namespace UnityEngine
                         found = true;
                         hitInfo.collider = c;
                         hitInfo.distance = t;
-                        hitInfo.point = origin + dir * t;
                     }
                 }
             }

@@ -10,7 +10,6 @@ namespace UnityEngine
         // Kept across scene loads.
         public static float timeScale = 1f;
         public static float deltaTime { get; internal set; }
-        public static float time { get { return (float)Engine.time; } }
     }
 
     public enum KeyCode
@@ -136,8 +135,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public class HeaderAttribute : Attribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
+        public HeaderAttribute(string header) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
