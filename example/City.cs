@@ -91,15 +91,23 @@ public static partial class Scenes
         return player;
     }
 
-    // Control with its four volume sliders on the panel, and a mixer.
+    // Control with its four volume sliders on the panel, each at 1 and joined to its setter, and a mixer.
     static void ControlPanel(Transform panel)
     {
         Control control = Obj("Control").AddComponent<Control>();
-        control.masterSlider = Bar("masterSlider", panel);
-        control.fxSlider = Bar("fxSlider", panel);
-        control.musicSlider = Bar("musicSlider", panel);
-        control.engineSlider = Bar("engineSlider", panel);
+        control.masterSlider = Volume("masterSlider", panel, control.SetMasterVolume);
+        control.fxSlider = Volume("fxSlider", panel, control.SetFxVolume);
+        control.musicSlider = Volume("musicSlider", panel, control.SetMusicVolume);
+        control.engineSlider = Volume("engineSlider", panel, control.SetEngineVolume);
         control.mixer = new AudioMixer();
+    }
+
+    static Slider Volume(string name, Transform panel, System.Action<float> setter)
+    {
+        Slider slider = Bar(name, panel);
+        slider.value = 1;
+        slider.onValueChanged = setter;
+        return slider;
     }
 
     // A traffic car prefab with its three forward sensors.

@@ -104,6 +104,7 @@ public static partial class Scenes
         counter.fClabelText = level.fClabelText;
         counter.scoreText = Text("scoreText", canvas);
         counter.multpSlider = Bar("multpSlider", canvas);
+        counter.multpSlider.maxValue = 5;
         counter.multpText = Text("multpText", canvas);
         GameObject finish = Obj("Finish", tag: "Finish");
         finish.transform.position = new Vector3(0, 0, 300);
@@ -168,6 +169,7 @@ public static partial class Scenes
     {
         AITalkLevel level = Obj("AITalkLevel").AddComponent<AITalkLevel>();
         Transform canvas = LevelCanvas(out level.pauseLabel, out level.failCompleteLabel, out level.fClabelText);
+        level.fClabelText.text = "COMPLETED";
         level.storyText = Text("storyText", canvas);
         level.strings = new[] { "AI: HELLO DRIVER.", "AI: FOLLOW THE ROAD." };
         level.Stad_wall1 = Obj("Stad_wall1");

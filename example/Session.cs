@@ -51,9 +51,7 @@ public class Session
                     SceneManager.LoadScene(w[1]);
                     Engine.Frame();
                     break;
-                case "click":
-                    Click(w[1], w.Length > 2 ? new object[] { Number(w[2]) } : new object[0]);
-                    break;
+                case "click": Click(w[1]); break;
                 case "press": Input.Press(Key(w[1])); break;
                 case "release": Input.Release(Key(w[1])); break;
                 case "tap":
@@ -62,6 +60,11 @@ public class Session
                     Input.Release(Key(w[1]));
                     break;
                 case "axis": Input.SetAxis(w[1], Number(w[2])); break;
+                case "slide":
+                    Slider slider = Find(w[1]).GetComponent<Slider>();
+                    if (slider == null) { throw new ArgumentException("no slider " + w[1]); }
+                    slider.value = Number(w[2]);
+                    break;
                 case "wait": Engine.Run(Number(w[1])); break;
                 case "move": Find(w[1]).transform.position = new Vector3(Number(w[2]), Number(w[3]), Number(w[4])); break;
                 case "turn": Find(w[1]).transform.rotation = Quaternion.Euler(w.Length > 3 ? Number(w[3]) : 0f, Number(w[2]), 0f); break;
@@ -112,13 +115,13 @@ public class Session
         return found;
     }
 
-    static void Click(string target, object[] args)
+    static void Click(string target)
     {
         string[] parts = target.Split('.');
         Behaviour b = Engine.objects.SelectMany(g => g.GetComponents<Behaviour>()).FirstOrDefault(c => c.GetType().Name == parts[0]);
         if (b == null) { throw new ArgumentException("no " + parts[0] + " in this scene"); }
         if (b.GetType().GetMethod(parts[1]) == null) { throw new MissingMemberException(parts[0], parts[1]); }
-        Engine.Call(b, parts[1], args);
+        Engine.Call(b, parts[1]);
     }
 
     static Collider ColliderOf(GameObject g)
@@ -208,7 +211,7 @@ public class Session
         Agent agent = g.GetComponent<Agent>();
         if (agent != null)
         {
-            output.AppendLine("  reward " + F(agent.GetCumulativeReward()) + ", episodes " + agent.CompletedEpisodes
+            output.AppendLine("  reward " + F(agent.GetCumulativeReward()) + ", episodes " + agent.CompletedEpisodes + " (last reward " + F(agent.lastReward) + ")"
                 + ", observations " + string.Join(" ", agent.observations.Select(F)));
         }
     }

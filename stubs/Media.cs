@@ -38,7 +38,8 @@ namespace UnityEngine
         }
     }
 
-    // A clip plays for its length over the pitch, in real time.
+    // A clip plays for its length over the pitch, in real time; switching the source or its object
+    // off stops it.
     public class AudioSource : Behaviour
     {
         public float pitch = 1f;
@@ -47,6 +48,7 @@ namespace UnityEngine
 
         public bool isPlaying { get { return Engine.unscaledTime < playingUntil; } }
         public void PlayOneShot(AudioClip clip) { playingUntil = Engine.unscaledTime + clip.length / pitch; }
+        void OnDisable() { playingUntil = -1; }
     }
 }
 

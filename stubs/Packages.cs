@@ -4,13 +4,25 @@ using UnityEngine;
 
 namespace UnityEngine.UI
 {
-    // The value stays within minValue..maxValue.
+    // The value stays within minValue..maxValue; a change is told to onValueChanged.
     public class Slider : MonoBehaviour
     {
         public float minValue = 0f;
         public float maxValue = 1f;
+        // Host side: what the scene joins to the slider's value-changed event.
+        public System.Action<float> onValueChanged;
         float current;
-        public float value { get { return current; } set { current = Mathf.Clamp(value, minValue, maxValue); } }
+        public float value
+        {
+            get { return current; }
+            set
+            {
+                float clamped = Mathf.Clamp(value, minValue, maxValue);
+                if (clamped == current) { return; }
+                current = clamped;
+                onValueChanged?.Invoke(current);
+            }
+        }
         public bool IsActive() { return isActiveAndEnabled; }
     }
 }
@@ -70,9 +82,11 @@ namespace Unity.MLAgents
     // There is no trained model or trainer here: each physics step the actions come from Heuristic.
     public class Agent : MonoBehaviour
     {
-        // Host side: the number of discrete action branches, and the last observations.
+        // Host side: the number of discrete action branches, the last observations, and the
+        // cumulative reward of the last ended episode, as a trainer records it.
         public int discreteBranches;
         public List<float> observations = new List<float>();
+        public float lastReward;
         float reward;
         int completed;
         bool running;
@@ -90,6 +104,7 @@ namespace Unity.MLAgents
         public void EndEpisode()
         {
             completed++;
+            lastReward = reward;
             reward = 0f;
             OnEpisodeBegin();
         }

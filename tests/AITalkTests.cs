@@ -58,7 +58,7 @@ public class AITalkTests
         screen = game.Do("wait 0.2", "show");
         Assert.Equal("YOU FALL", Story(screen));
         Assert.Contains("time scale 0,", screen);
-        Assert.Contains("failCompleteLabel", screen);
+        Assert.Contains("failCompleteLabel\n  fClabelText: \"COMPLETED\"", screen);
         Assert.Equal("Level6 = 1\n", game.Do("prefs"));
     }
 
@@ -84,7 +84,7 @@ public class AITalkTests
         Assert.InRange(x, -5, 5);
         Assert.Contains("speed 0,", state);
         // Checkpoints reset: the next one is checkpoint0, heading the car's way.
-        Assert.Contains("reward 0, episodes 0, observations 1\n", state);
+        Assert.Contains("reward 0, episodes 0 (last reward 0), observations 1\n", state);
         state = game.Do("axis Vertical 1", "axis Horizontal -1", "wait 0.02", "state AI");
         Assert.Contains("wheel BL: motor 2000", state);
         Assert.Contains("wheel FL: motor 0, brake 0, steer -3,", state);
@@ -94,11 +94,11 @@ public class AITalkTests
     public void CheckpointRewardsFollowTheTrack()
     {
         Session game = Begun();
-        Assert.Contains("reward 1, episodes 0, observations 0\n", game.Do("enter checkpoint0 AI", "wait 0.02", "state AI"));
+        Assert.Contains("reward 1, episodes 0 (last reward 0), observations 0\n", game.Do("enter checkpoint0 AI", "wait 0.02", "state AI"));
         Assert.Contains("reward -4,", game.Do("enter checkpoint0 AI", "state AI"));
-        Assert.Contains("reward -2, episodes 0, observations 1\n", game.Do("enter checkpoint1 AI", "enter checkpoint2 AI", "wait 0.02", "state AI"));
+        Assert.Contains("reward -2, episodes 0 (last reward 0), observations 1\n", game.Do("enter checkpoint1 AI", "enter checkpoint2 AI", "wait 0.02", "state AI"));
         // A car that is not in players is ignored.
-        Assert.Contains("reward -2, episodes 0, observations 1\n", game.Do("enter checkpoint1 Player", "enter checkpoint0 Player", "wait 0.02", "state AI"));
+        Assert.Contains("reward -2, episodes 0 (last reward 0), observations 1\n", game.Do("enter checkpoint1 Player", "enter checkpoint0 Player", "wait 0.02", "state AI"));
 
         game = new Session();
         Engine.Register("Reversed", () =>
@@ -106,7 +106,7 @@ public class AITalkTests
             Scenes.AITalk();
             Engine.objects.Select(g => g.GetComponent<CheckpointManager>()).First(m => m != null).reversed = true;
         });
-        Assert.Contains("reward 1, episodes 0, observations 0\n", game.Do("load Reversed", "wait 3.04", "enter checkpoint2 AI", "wait 0.02", "state AI"));
+        Assert.Contains("reward 1, episodes 0 (last reward 0), observations 0\n", game.Do("load Reversed", "wait 3.04", "enter checkpoint2 AI", "wait 0.02", "state AI"));
     }
 
     [Fact]
@@ -115,14 +115,15 @@ public class AITalkTests
         Session game = Begun();
         for (int i = 0; i < 19; i++) { game.Do("hit AI wall"); }
         Assert.Contains("reward -9.5, episodes 0", game.Do("state AI"));
-        Assert.Contains("reward 0, episodes 1", game.Do("hit AI wall", "state AI"));
+        // The 20th hit ends the episode with -3 more.
+        Assert.Contains("reward 0, episodes 1 (last reward -13)", game.Do("hit AI wall", "state AI"));
         Assert.Contains("reward -0.5, episodes 1", game.Do("hit AI wall", "state AI"));
 
         game = Begun();
         Assert.Contains("reward -5.5, episodes 0", game.Do("hit AI wall 1", "state AI"));
-        // Contact adds up over the episode: past 5 s it ends.
-        Assert.Contains("episodes 0", game.Do("hit AI wall 3.9", "state AI"));
-        Assert.Contains("episodes 1", game.Do("hit AI wall 0.2", "state AI"));
+        // Contact adds up over the episode: past 5 s it ends with -10 more.
+        Assert.Contains("reward -25.5, episodes 0", game.Do("hit AI wall 3.9", "state AI"));
+        Assert.Contains("episodes 1 (last reward -36.6)", game.Do("hit AI wall 0.2", "state AI"));
     }
 
     [Fact]

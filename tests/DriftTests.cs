@@ -76,8 +76,8 @@ public class DriftTests
         Session game = Level(4);
         string screen = game.Do("speed Player 30", "turn Player 30", "wait 1", "show");
         Assert.Contains("scoreText: \"30\"", screen);
-        Assert.Contains("multpSlider: 1\n", screen);
-        Assert.Contains("multpText: \"X2\"", game.Do("wait 4.1", "show"));
+        Assert.Contains("multpSlider: 2.5\n", game.Do("wait 1.5", "show"));
+        Assert.Contains("multpText: \"X2\"", game.Do("wait 2.6", "show"));
         Assert.Contains("multpText: \"X1\"", game.Do("turn Player 0", "wait 5.02", "show"));
 
         string state = game.Do("enter Finish Player", "wait 0.02", "state Player");

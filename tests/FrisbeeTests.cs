@@ -50,6 +50,8 @@ public class FrisbeeTests
     {
         Session game = Started();
         Assert.Contains("disk_npc(Clone) at (0, 1, 57.5), heading 180", game.Do("state disk_npc(Clone)"));
+        // Its parts face its way.
+        Assert.Contains("disk_npcPlace at (0, 1, 57.5), heading 180", game.Do("state disk_npcPlace"));
         // The player 45 degrees to its left: toward sin 45 x 25, by 0.12 a step.
         string state = game.Do("move Player 30 0 30", "wait 0.02", "state Npc");
         Assert.Contains("wheel FL: motor 0, brake 0, steer -2.121", state);

@@ -61,7 +61,7 @@ public class MenuTests
     {
         Session game = new Session();
         PlayerPrefs.SetInt("Level1", 1);
-        Assert.NotEqual("", game.Do("click Buttons.Save", "click Control.SetMusicVolume 0.5", "prefs"));
+        Assert.NotEqual("", game.Do("click Buttons.Save", "slide musicSlider 0.5", "prefs"));
         Assert.Equal("", game.Do("click Buttons.ResetEvrthg", "prefs"));
     }
 
@@ -75,16 +75,17 @@ public class MenuTests
     public void VolumeIsSavedAndRestoredAndMTogglesTheMusic()
     {
         Session game = new Session();
-        game.Do("click Control.SetMasterVolume 0.1", "click Control.SetFxVolume 0.1", "click Control.SetMusicVolume 0.1", "click Control.SetEngineVolume 0.1");
+        game.Do("click Buttons.Options", "slide masterSlider 0.1", "slide fxSlider 0.1", "slide musicSlider 0.1", "slide engineSlider 0.1");
+        Assert.Contains("masterSlider: 0.1\n  fxSlider: 0.1\n  musicSlider: 0.1\n  engineSlider: 0.1", game.Do("show"));
         Assert.Contains("mixer MasterVolume -20, FxVolume -20, MusicVolume -20, EngineVolume -20", game.Do("state Control"));
         Assert.Equal("engineValue = 0.1\nfxValue = 0.1\nmasterValue = 0.1\nmusicValue = 0.1\n", game.Do("prefs"));
         game.Do("load MainMenu", "click Buttons.Options");
         Assert.Contains("masterSlider: 0.1\n  fxSlider: 0.1\n  musicSlider: 0.1\n  engineSlider: 0.1", game.Do("show"));
         Assert.Contains("mixer MasterVolume -20, FxVolume -20, MusicVolume -20, EngineVolume -20", game.Do("state Control"));
 
-        // Held, M toggles once every half second at most.
+        // Held, M toggles once every half second at most; switched off, the music stops.
         game.Do("wait 0.6", "press M", "wait 0.02");
-        Assert.Contains("inactive", game.Do("state music"));
+        Assert.Contains("inactive\n  enabled: AudioSource, MusicPlayer\n  audio pitch 1, silent", game.Do("state music"));
         Assert.Contains("inactive", game.Do("wait 0.4", "state music"));
         Assert.DoesNotContain("inactive", game.Do("wait 0.2", "state music"));
 
