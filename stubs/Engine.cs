@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Unity.MLAgents;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -140,7 +139,6 @@ namespace UnityEngine
             {
                 destroys.Remove(d);
                 if (d.target is GameObject g) { DestroyNow(g); }
-                else if (d.target is Component c) { c.destroyed = true; c.gameObject.components.Remove(c); }
             }
             if (pendingScene != null)
             {

@@ -127,7 +127,6 @@ namespace UnityEngine
 
     public struct Color
     {
-        public float r, g, b, a;
     }
 
     public static class Mathf

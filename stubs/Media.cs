@@ -63,6 +63,5 @@ namespace UnityEngine.Audio
             floats[name] = value;
             return true;
         }
-        public bool GetFloat(string name, out float value) { return floats.TryGetValue(name, out value); }
     }
 }

@@ -63,7 +63,6 @@ namespace Unity.MLAgents.Actuators
     {
         readonly T[] values;
         public ActionSegment(T[] values) { this.values = values; }
-        public int Length { get { return values.Length; } }
         public T this[int index] { get { return values[index]; } set { values[index] = value; } }
     }
 

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public enum ForceMode
     {
-        Force, Acceleration, Impulse, VelocityChange
+        Force, Acceleration
     }
 
     public class Rigidbody : Component
@@ -33,7 +33,6 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled = true;
         // Host side: the box centred on the transform that rays can cross.
         public Vector3 size;
     }
@@ -63,12 +62,7 @@ namespace UnityEngine
     public class Collision
     {
         public readonly GameObject gameObject;
-        public readonly Collider collider;
-        public Collision(GameObject other)
-        {
-            gameObject = other;
-            collider = other.GetComponent<Collider>();
-        }
+        public Collision(GameObject other) { gameObject = other; }
     }
 
     public struct RaycastHit
@@ -79,7 +73,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        // The nearest enabled collider whose box the ray enters within the distance; a box that holds
+        // The nearest collider whose box the ray enters within the distance; a box that holds
         // the origin is not hit.
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
         {
@@ -91,7 +85,6 @@ namespace UnityEngine
                 if (g.destroyed || !g.activeInHierarchy) { continue; }
                 foreach (Collider c in g.components.OfType<Collider>())
                 {
-                    if (!c.enabled) { continue; }
                     Quaternion inverse = Quaternion.Inverse(c.transform.rotation);
                     Vector3 o = inverse * (origin - c.transform.position);
                     Vector3 d = inverse * dir;

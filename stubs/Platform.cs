@@ -14,9 +14,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, Escape, Return, Space, LeftShift, LeftControl, Tab, Backspace,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
+        Escape, Return, Space, LeftShift, LeftControl, Alpha1, Alpha2, C, F, L, M, P, R
     }
 
     // Set by the host: keys held, keys pressed this frame, and the axes.
@@ -98,11 +96,7 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public class WaitForSeconds : YieldInstruction
+    public class WaitForSeconds
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
@@ -114,7 +108,7 @@ namespace UnityEngine
         public WaitForSecondsRealtime(float time) { seconds = time; }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal System.Collections.IEnumerator routine;
@@ -122,7 +116,7 @@ namespace UnityEngine
         internal bool done;
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         public bool isDone { get; internal set; }
     }
