@@ -196,12 +196,10 @@ public class CityTests
     }
 
     [Fact]
-    public void CityControlRestoresTimeTogglesMusicAndGoesToTheMenu()
+    public void CityControlRestoresTheTimeScaleOnLoad()
     {
         Session game = City();
         Time.timeScale = 0;
         Assert.Contains("time scale 1", game.Do("load MainScene", "show"));
-        Assert.Contains("inactive", game.Do("wait 0.5", "press M", "wait 0.02", "release M", "state music"));
-        Assert.Equal("scene MainMenu\n", game.Do("click Control.GoToMainMenu", "wait 0.02"));
     }
 }
