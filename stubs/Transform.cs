@@ -13,16 +13,13 @@ namespace UnityEngine
 
         public Transform parent { get { return parentTransform; } }
 
-        // Keeps the world pose, as the engine does.
+        // Host side: keeps the local pose, so a child starts at its parent's pose, as one placed under
+        // it in the scene.
         public void SetParent(Transform newParent)
         {
-            Vector3 worldPosition = position;
-            Quaternion worldRotation = rotation;
             parentTransform?.children.Remove(this);
             parentTransform = newParent;
             newParent?.children.Add(this);
-            position = worldPosition;
-            rotation = worldRotation;
         }
 
         public Vector3 position
