@@ -364,8 +364,8 @@ public class DontHitPlayer : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds front-wheel drive on top of the rear drive already set in FixedUpdate; it has no brake
-    /// or reverse branch.
+    /// Adds front-wheel drive on top of the rear drive already set in FixedUpdate; braking or
+    /// reversing takes the drive off the front wheels.
     /// </summary>
     void fourDrive()
 
@@ -402,6 +402,12 @@ public class DontHitPlayer : MonoBehaviour
             colliderFrontRight.brakeTorque = 0;
             colliderBackLeft.brakeTorque = 0;
             colliderBackRight.brakeTorque = 0;
+        }
+
+        else
+        {
+            colliderFrontLeft.motorTorque = 0;
+            colliderFrontRight.motorTorque = 0;
         }
     }
 

@@ -67,6 +67,8 @@ public class DriftTests
         Assert.Contains("wheel FL: motor 2000", state);
         Assert.Contains("wheel BL: motor 0", state);
         Assert.Contains("wheel BR: motor 2000", state);
+        // Braking takes the drive off the front wheels too.
+        Assert.Contains("wheel FR: motor 0, brake 15000", game.Do("axis Vertical -1", "speed Player 20", "wait 0.02", "state Player"));
     }
 
     [Fact]
