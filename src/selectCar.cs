@@ -15,6 +15,7 @@ public class selectCar : MonoBehaviour
 
     private Vector3 spawnVec;
     private Quaternion spawnQuae;
+    private GameObject swapped;
     // Start is called before the first frame update
     void Start()
     {
@@ -62,7 +63,12 @@ public class selectCar : MonoBehaviour
 
     IEnumerator deleteAndInstantiate(int val, GameObject toDestroy)
     {
-        Destroy(objectToDestroy(toDestroy));
+        GameObject root = objectToDestroy(toDestroy);
+        // Destroy waits for the frame's end, so a car already swapped this frame is not swapped
+        // again.
+        if (root == swapped) { yield break; }
+        swapped = root;
+        Destroy(root);
         // The new car spawns at the spawn point's pose as captured at Start.
         Instantiate(cars[val],spawnVec,spawnQuae);
         yield return null; 

@@ -82,7 +82,9 @@ public class CityTests
     public void SelectCarSwapsThePlayersCar()
     {
         Session game = City();
-        game.Do("move Player 20 0 0", "press Alpha1", "stay selectCar Player", "release Alpha1", "wait 0.02");
+        // Two physics steps in one frame swap the car once.
+        game.Do("move Player 20 0 0", "press Alpha1", "stay selectCar Player", "stay selectCar Player", "release Alpha1", "wait 0.02");
+        Assert.Single(GameObject.FindGameObjectsWithTag("Player"), g => g.name == "car(Clone)");
         Assert.StartsWith("car(Clone) at (20, 0, 8)", game.Do("state Player"));
         Assert.DoesNotContain("car_add", game.Do("state Player"));
         // A gear every half second while Shift is held.
