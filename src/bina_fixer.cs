@@ -24,8 +24,10 @@ public class bina_fixer : MonoBehaviour
         foreach(GameObject i in violetbina){
             i.transform.position = new Vector3(i.transform.position.x, -2f, i.transform.position.z);
             i.transform.localScale = new Vector3(150,150,400);
-            // Violet objects also get a 180-degree turn about Y and -90 degrees about X.
-            i.transform.rotation = Quaternion.Euler(-90,i.transform.rotation.eulerAngles.y + 180,0);
+            // In play only, violet objects also get a 180-degree turn about Y and -90 degrees about
+            // X; each run in the editor would add another turn.
+            if (Application.isPlaying)
+                i.transform.rotation = Quaternion.Euler(-90,i.transform.rotation.eulerAngles.y + 180,0);
         }
     }
 

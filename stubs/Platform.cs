@@ -76,6 +76,8 @@ namespace UnityEngine
         // Host side: the program ends once this is set.
         public static bool quit;
         public static void Quit() { quit = true; }
+        // The host only plays scenes; it has no edit mode.
+        public static bool isPlaying { get { return true; } }
     }
 
     public static class Debug
