@@ -117,7 +117,7 @@ public class Frisbee_NPC : MonoBehaviour
             Vector3 directionToTarget = player.transform.position - transform.position;
             // When the player is almost straight behind, the bearing is near zero, so full lock is
             // forced to make the turn happen while reversing.
-            if (Vector3.Dot(transform.forward, directionToTarget) < -0.97f)
+            if (Vector3.Dot(transform.forward, directionToTarget.normalized) < -0.97f)
             {
                 steer = maxSteer;
             }
