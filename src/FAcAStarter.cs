@@ -23,6 +23,7 @@ public class FAcAStarter : MonoBehaviour
         {
             player = GameObject.FindGameObjectWithTag("Player");
         }
+        if (player == null) { return; }
         distance = Vector3.Distance(gameObject.transform.position, player.transform.position);
 
        

@@ -52,7 +52,7 @@ public class MissionStarter : MonoBehaviour
         {
             player = GameObject.FindGameObjectWithTag("Player");
         }
-        if (Vector3.Distance(transform.position, player.transform.position) < 4)
+        if (player != null && Vector3.Distance(transform.position, player.transform.position) < 4)
         {
             enterText.SetActive(true);
             if (Input.GetKeyDown(KeyCode.Return))

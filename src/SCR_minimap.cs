@@ -24,6 +24,8 @@ public class SCR_minimap : MonoBehaviour
         // The player is looked up again when missing, because car swaps destroy and respawn it.
         if(player == null)
             player = GameObject.FindGameObjectWithTag("Player");
+        if(player == null)
+            return;
         playerx = player.transform.position.x;
         playerz = player.transform.position.z;
 
