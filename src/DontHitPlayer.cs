@@ -304,6 +304,8 @@ public class DontHitPlayer : MonoBehaviour
         // Angle between heading and velocity; a value above zero means the car is sliding
         // sideways.
         float angle = Vector3.Angle(transform.forward, rg.velocity - transform.forward);
+        // Rolling straight back, as at rest or in reverse, is no slide.
+        angle = Mathf.Min(angle, 180 - angle);
 
         // Rear trails need both speed above 10 and a 5 degree slide; front trails only need a
         // slide over 15 degrees.
@@ -419,6 +421,8 @@ public class DontHitPlayer : MonoBehaviour
     {
         WheelFrictionCurve tireFriction = colliderBackLeft.sidewaysFriction;
         float angle = Vector3.Angle(transform.forward, rg.velocity - transform.forward);
+        // Rolling straight back, as at rest or in reverse, is no slide.
+        angle = Mathf.Min(angle, 180 - angle);
 
         // Reaches afterSlip at 40 degrees and is capped there: 20 degrees gives 0.4 + 1.1 * 0.5 =
         // 0.95.

@@ -84,6 +84,8 @@ public class DriftCounter : MonoBehaviour
 
         // Drift means over 15 degrees of slide and above 20 units/s, matching DontHitPlayer.
         float angle = Vector3.Angle(transform.forward, rg.velocity - transform.forward);
+        // Rolling straight back, as at rest or in reverse, is no slide.
+        angle = Mathf.Min(angle, 180 - angle);
 
         if (angle > 15)
         {

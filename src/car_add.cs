@@ -444,6 +444,8 @@ public class car_add : MonoBehaviour
         // The angle is measured against the velocity minus one unit of forward, which leans it
         // slightly away from pure straight-line motion at low speed.
         float angle = Vector3.Angle(transform.forward, rg.velocity - transform.forward);
+        // Rolling straight back, as at rest or in reverse, is no slide.
+        angle = Mathf.Min(angle, 180 - angle);
         // Rear trails need both speed above 10 and a slip angle over 5 degrees, while front trails
         // need only an angle over 15 degrees, at any speed.
         if (speed > 10 && angle > 5)

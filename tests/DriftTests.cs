@@ -38,8 +38,8 @@ public class DriftTests
         Assert.Contains("wheel BL: motor 2000", state);
         Assert.Contains("wheel FL: motor 0, brake 0, steer -4.2,", state);
         Assert.Contains("wheel FR: motor 0, brake 0, steer -3,", state);
-        // At a stand the slide angle is 180: no cap outside a drift.
-        Assert.Contains("slip 2.875/2.875", state);
+        // At a stand there is no slide.
+        Assert.Contains("slip 0.4/0.4", state);
         state = game.Do("axis Horizontal 1", "speed Player 55", "wait 0.02", "state Player");
         Assert.Contains("wheel BR: motor 0", state);
         Assert.Contains("wheel FR: motor 0, brake 0, steer 1.56,", state);
