@@ -101,9 +101,9 @@ public class DriftCounter : MonoBehaviour
                 multpSlider.value = Mathf.Min(drifttime, 5);
 
             }
-            else { drifttime = 0; notdrifttime += Time.deltaTime; }
+            else { drifttime = 0; notdrifttime += Time.deltaTime; multpSlider.value = 0; }
         }
-        else { drifttime = 0; notdrifttime += Time.deltaTime; }
+        else { drifttime = 0; notdrifttime += Time.deltaTime; multpSlider.value = 0; }
 
         // Five seconds of unbroken drifting adds 1 to the multiplier and starts the next 5 s
         // count.
