@@ -100,6 +100,8 @@ public class AI_Physics : MonoBehaviour
 
             colliderFrontLeft.brakeTorque = brakePower * Mathf.Abs(verticalInput)* (rg.velocity.magnitude+10);
             colliderFrontRight.brakeTorque = brakePower * Mathf.Abs(verticalInput)* (rg.velocity.magnitude+10);   
+            colliderBackLeft.brakeTorque = 0f;
+            colliderBackRight.brakeTorque = 0f;
 
         }
         else if (verticalInput <0){

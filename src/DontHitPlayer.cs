@@ -168,6 +168,8 @@ public class DontHitPlayer : MonoBehaviour
             // each front wheel.
             colliderFrontLeft.brakeTorque = (brakePower * Mathf.Abs(Input.GetAxis("Vertical"))) * (rg.velocity.magnitude + 10);
             colliderFrontRight.brakeTorque = (brakePower * Mathf.Abs(Input.GetAxis("Vertical"))) * (rg.velocity.magnitude + 10);
+            colliderBackLeft.brakeTorque = 0;
+            colliderBackRight.brakeTorque = 0;
 
         }
 

@@ -123,6 +123,8 @@ public class car_add : MonoBehaviour
             // * 1 * 30 = 15000 on each front wheel.
             colliderFrontLeft.brakeTorque = brakePower * Mathf.Abs(Input.GetAxis("Vertical")) * (rg.velocity.magnitude + 10);
             colliderFrontRight.brakeTorque = brakePower * Mathf.Abs(Input.GetAxis("Vertical")) * (rg.velocity.magnitude + 10);
+            colliderBackLeft.brakeTorque = 0f;
+            colliderBackRight.brakeTorque = 0f;
         }
         else if (Input.GetAxis("Vertical") < 0) // REVERSE
         {

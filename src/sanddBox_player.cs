@@ -103,6 +103,8 @@ public class sanddBox_player : MonoBehaviour
 
             colliderFrontLeft.brakeTorque = brakePower * Mathf.Abs(Input.GetAxis("Vertical")) * (rg.velocity.magnitude + 10);
             colliderFrontRight.brakeTorque = brakePower * Mathf.Abs(Input.GetAxis("Vertical")) * (rg.velocity.magnitude + 10);
+            colliderBackLeft.brakeTorque = 0;
+            colliderBackRight.brakeTorque = 0;
         }
         else if (Input.GetAxis("Vertical") < 0)
         {

@@ -20,6 +20,6 @@ public class AiControllerTests
         Assert.Contains("wheel FR: motor 0, brake 15000", state);
 
         Assert.Contains("wheel BL: motor 0, brake 1000, steer 0, stiffness 0.7", game.Do("press Space", "wait 0.02", "state AI"));
-        Assert.Contains("wheel BR: motor 0, brake 1000, steer 0, stiffness 1.5", game.Do("release Space", "wait 0.02", "state AI"));
+        Assert.Contains("wheel BR: motor 0, brake 0, steer 0, stiffness 1.5", game.Do("release Space", "wait 0.02", "state AI"));
     }
 }
