@@ -275,7 +275,7 @@ public class car_add : MonoBehaviour
         isBraking = true;
         Material trailMaterial;
         // This first read is overwritten right away; the trail material to restore is chosen from
-        // isgosling as it is when braking starts.
+        // isgosling, and chosen again when braking ends, as L may switch it meanwhile.
         trailMaterial = trailBL.material;
 
         if (isgosling)
@@ -315,6 +315,11 @@ public class car_add : MonoBehaviour
         {
             yield return new WaitForSeconds(0.2f);
         }
+        // The shine or dark slot follows isgosling as it is now.
+        trailMaterial = isgosling ? dark : shine;
+        body_org[0] = trailMaterial;
+        in_bodyorg[0] = trailMaterial;
+        direks_org[1] = trailMaterial;
         //SETTING BACK
         body.GetComponent<MeshRenderer>().materials = body_org;
         direksiyon.GetComponent<MeshRenderer>().materials = direks_org;
