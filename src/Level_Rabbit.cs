@@ -29,7 +29,7 @@ public class Level_Rabbit : MonoBehaviour
         // Reset in case the scene was loaded while the time scale was still zero.
         Time.timeScale = 1;
         StartCoroutine(Begin());
-        // The array size must match the story lines, because completion checks for index 30.
+        // Completion comes once every line has been typed.
         strings = new string[30];
         stringIndex = 0;
         strings[0] = "PASSENGER: I KNOW. YOU ONLY CALL ME WHEN SOMETHING IS REALLY IMPORTANT.";
@@ -102,7 +102,7 @@ public class Level_Rabbit : MonoBehaviour
             }
 
             // If arrived the destination
-            if(dest == Rabbit.GetComponent<NPC_rabbit>().CurrentRoute() || (stringIndex == 30 && typing == false))
+            if(dest == Rabbit.GetComponent<NPC_rabbit>().CurrentRoute() || (stringIndex == strings.Length && typing == false))
             {
                 // Stop game and print a complete label/
                 // make the level complete in player playerpref
@@ -144,7 +144,7 @@ public class Level_Rabbit : MonoBehaviour
             // finished.
             if(typing == false)
             {
-                // After the last line, stringIndex stays at 30 and no more typers start.
+                // After the last line, stringIndex stays at strings.Length and no more typers start.
                 if(stringIndex < strings.Length)
                 {
                     StartCoroutine(Typer(strings[stringIndex]));
