@@ -82,7 +82,7 @@ public class AI_Agent : Agent
                 break;
         }
 
-        phy.getInput(forward, steering);
+        phy.setInput(forward, steering);
     }
 
     /// <summary>

@@ -19,6 +19,6 @@ public class AI_Controller : MonoBehaviour
     {
         inputHor = Input.GetAxisRaw("Horizontal");
         inputVer = Input.GetAxisRaw("Vertical");
-        aiphy.getInput(inputVer,inputHor);
+        aiphy.setInput(inputVer,inputHor);
     }
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Drives a rear-wheel car from inputs in [-1,1] set through getInput, shared by the agent and the
+/// Drives a rear-wheel car from inputs in [-1,1] set through setInput, shared by the agent and the
 /// manual controller.
 /// </summary>
 public class AI_Physics : MonoBehaviour
@@ -53,7 +53,7 @@ public class AI_Physics : MonoBehaviour
         wheelBackRight.rotation = rotation*Quaternion.Euler(0f,0f,0f);
     }
 
-    public void getInput(float verInput, float horInput){
+    public void setInput(float verInput, float horInput){
         verticalInput = verInput;
         horizontalInput = horInput;
     }

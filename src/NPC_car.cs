@@ -180,7 +180,7 @@ public class NPC_car : MonoBehaviour
     }
 
 
-    public void getRoute(GameObject route)
+    public void setRoute(GameObject route)
     {
         this.route = route;
     }

@@ -32,7 +32,7 @@ public class NPC_instantiate : MonoBehaviour
                 GameObject temp = npcList[Random.Range(0, npcList.Length)];
                 npc = Instantiate(temp, gameObject.transform.position, gameObject.transform.localRotation);
 
-                npc.GetComponent<NPC_car>().getRoute(GetComponent<NPC_node>().getRandomRoute());
+                npc.GetComponent<NPC_car>().setRoute(GetComponent<NPC_node>().getRandomRoute());
 
             }
 

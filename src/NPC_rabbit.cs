@@ -111,7 +111,7 @@ public class NPC_rabbit : MonoBehaviour
         if(Vector3.Distance(transform.position, route.transform.position) < 5)
             route = route.GetComponent<NPC_node>().getRandomRoute();
     }
-    public void getRoute(GameObject route)
+    public void setRoute(GameObject route)
     {
         this.route = route;
     }
