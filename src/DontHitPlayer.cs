@@ -266,8 +266,7 @@ public class DontHitPlayer : MonoBehaviour
     IEnumerator BrakeLights()
     {
         isBraking = true;
-        Material trailMaterial = trailBL.material;
-        trailMaterial = shine;
+        Material trailMaterial = shine;
         Material[] body_org = body.GetComponent<MeshRenderer>().materials;
         // The body mesh must have at least four material slots; only slot 1 is replaced.
         body.GetComponent<MeshRenderer>().materials = new[] { body.GetComponent<MeshRenderer>().materials[0], brake,

@@ -29,8 +29,7 @@ public class NPC_instantiate : MonoBehaviour
             distance = Vector3.Distance(gameObject.transform.position, player.transform.position);
             if (npc == null && distance < 400)
             {
-                GameObject temp = npcList[Random.Range(0, npcList.Length)];
-                npc = Instantiate(temp, gameObject.transform.position, gameObject.transform.localRotation);
+                npc = Instantiate(npcList[Random.Range(0, npcList.Length)], gameObject.transform.position, gameObject.transform.localRotation);
 
                 npc.GetComponent<NPC_car>().setRoute(GetComponent<NPC_node>().getRandomRoute());
 

@@ -273,20 +273,6 @@ public class car_add : MonoBehaviour
     IEnumerator BrakeLights() //Brake visuals
     {
         isBraking = true;
-        Material trailMaterial;
-        // This first read is overwritten right away; the trail material to restore is chosen from
-        // isgosling, and chosen again when braking ends, as L may switch it meanwhile.
-        trailMaterial = trailBL.material;
-
-        if (isgosling)
-        {
-            trailMaterial = dark;
-        }
-        else
-        {
-            trailMaterial = shine;
-        }
-
         // The renderer's materials array is read before the swap, so the originals can be restored
         // after the brake ends. The mesh is expected to have three slots, with the first slot
         // replaced.
@@ -315,8 +301,8 @@ public class car_add : MonoBehaviour
         {
             yield return new WaitForSeconds(0.2f);
         }
-        // The shine or dark slot follows isgosling as it is now.
-        trailMaterial = isgosling ? dark : shine;
+        // The shine or dark slot follows isgosling as it is now, as L may switch it meanwhile.
+        Material trailMaterial = isgosling ? dark : shine;
         body_org[0] = trailMaterial;
         in_bodyorg[0] = trailMaterial;
         direks_org[1] = trailMaterial;

@@ -39,7 +39,6 @@ public class selectCar : MonoBehaviour
         Debug.Log("true");
         if (other.gameObject.tag.Equals("Player"))
         {
-            GameObject toDestroy = other.gameObject;
             if (Input.GetKey(KeyCode.Alpha1))
             {
                yield return StartCoroutine(deleteAndInstantiate(0,other.gameObject));
