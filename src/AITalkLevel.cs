@@ -106,10 +106,10 @@ public class AITalkLevel : MonoBehaviour
       IEnumerator Typer(string word){
         typing = true;
         char[] chars = word.ToCharArray();
-        string add = "";
+        string typed = "";
         for(int i = 0; i < chars.Length; i++){
-            add += chars[i];
-            storyText.text = add;
+            typed += chars[i];
+            storyText.text = typed;
             yield return new WaitForSeconds(0.05f);
         }
         yield return new WaitForSeconds(2f);

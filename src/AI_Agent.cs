@@ -12,7 +12,7 @@ public class AI_Agent : Agent
     private AI_Physics phy;
     [SerializeField] private Transform spawnPoint;
     [SerializeField] private GameObject checkpointManager;
-    private int collisionVal = 0;
+    private int wallHits = 0;
     private float timeStuck = 0f;
 
     private void Awake(){
@@ -28,7 +28,7 @@ public class AI_Agent : Agent
         phy.ResetCar();
         transform.forward = spawnPoint.forward;
         checkpointManager.GetComponent<CheckpointManager>().ResetCheckpoints();
-        collisionVal = 0;
+        wallHits = 0;
         timeStuck = 0f;
     }
 
@@ -128,9 +128,9 @@ public class AI_Agent : Agent
             AddReward(-0.5f);
             // The count is only reset on episode begin, so 20 wall hits across an episode end it
             // with an extra -3.
-            collisionVal++;
+            wallHits++;
         }
-        if(collisionVal >= 20){
+        if(wallHits >= 20){
             AddReward(-3f);
             EndEpisode();
         }

@@ -33,23 +33,23 @@ public class AI_Physics : MonoBehaviour
         // Reapplied every frame so that moving the centerOfmass transform takes effect.
         rg.centerOfMass = centerOfmass.localPosition;
 
-        Vector3 positon = Vector3.zero;
+        Vector3 position = Vector3.zero;
         Quaternion rotation = Quaternion.identity;
 
-        colliderFrontLeft.GetWorldPose(out positon, out rotation);
-        wheelFrontleft.position = positon;
+        colliderFrontLeft.GetWorldPose(out position, out rotation);
+        wheelFrontleft.position = position;
         wheelFrontleft.rotation = rotation;
 
-        colliderFrontRight.GetWorldPose(out positon, out rotation);
-        wheelFrontRight.position = positon;
+        colliderFrontRight.GetWorldPose(out position, out rotation);
+        wheelFrontRight.position = position;
         wheelFrontRight.rotation = rotation*Quaternion.Euler(0f,0f,0f);
 
-        colliderBackLeft.GetWorldPose(out positon, out rotation);
-        wheelBackLeft.position = positon;
+        colliderBackLeft.GetWorldPose(out position, out rotation);
+        wheelBackLeft.position = position;
         wheelBackLeft.rotation = rotation;
 
-        colliderBackRight.GetWorldPose(out positon, out rotation);
-        wheelBackRight.position = positon;
+        colliderBackRight.GetWorldPose(out position, out rotation);
+        wheelBackRight.position = position;
         wheelBackRight.rotation = rotation*Quaternion.Euler(0f,0f,0f);
     }
 
@@ -119,17 +119,17 @@ public class AI_Physics : MonoBehaviour
         {
             colliderBackLeft.brakeTorque = 1000;
             colliderBackRight.brakeTorque = 1000;
-            WheelFrictionCurve temp = colliderBackLeft.sidewaysFriction;
-            temp.stiffness = 0.7f;
-            colliderBackLeft.sidewaysFriction = temp;
-            colliderBackRight.sidewaysFriction = temp;
+            WheelFrictionCurve tireFriction = colliderBackLeft.sidewaysFriction;
+            tireFriction.stiffness = 0.7f;
+            colliderBackLeft.sidewaysFriction = tireFriction;
+            colliderBackRight.sidewaysFriction = tireFriction;
         }
         else
         {
-            WheelFrictionCurve temp = colliderBackLeft.sidewaysFriction;
-            temp.stiffness = 1.5f;
-            colliderBackLeft.sidewaysFriction = temp;
-            colliderBackRight.sidewaysFriction = temp;
+            WheelFrictionCurve tireFriction = colliderBackLeft.sidewaysFriction;
+            tireFriction.stiffness = 1.5f;
+            colliderBackLeft.sidewaysFriction = tireFriction;
+            colliderBackRight.sidewaysFriction = tireFriction;
         }
 
         

@@ -343,8 +343,8 @@ public class DontHitPlayer : MonoBehaviour
 
 
         float iSteer = Input.GetAxis("Horizontal") * maxSteer;
-        float angle = 0;
-        float angle2 = 0;
+        float extraLeft = 0;
+        float extraRight = 0;
 
         // The inner wheel on each turn gets 10 extra degrees: full right gives 25 on the left
         // wheel and 35 on the right.
@@ -352,18 +352,18 @@ public class DontHitPlayer : MonoBehaviour
         {
             if (iSteer > 0)
             {
-                angle2 = 10;
-                angle = 0;
+                extraRight = 10;
+                extraLeft = 0;
             }
             else
             {
-                angle2 = 0;
-                angle = -10;
+                extraRight = 0;
+                extraLeft = -10;
             }
         }
 
-        colliderFrontLeft.steerAngle = Mathf.Lerp(colliderFrontLeft.steerAngle, (iSteer + angle), Time.deltaTime * turnspeed);
-        colliderFrontRight.steerAngle = Mathf.Lerp(colliderFrontRight.steerAngle, (iSteer + angle2), Time.deltaTime * turnspeed);
+        colliderFrontLeft.steerAngle = Mathf.Lerp(colliderFrontLeft.steerAngle, (iSteer + extraLeft), Time.deltaTime * turnspeed);
+        colliderFrontRight.steerAngle = Mathf.Lerp(colliderFrontRight.steerAngle, (iSteer + extraRight), Time.deltaTime * turnspeed);
     }
 
     /// <summary>
@@ -427,16 +427,16 @@ public class DontHitPlayer : MonoBehaviour
 
         // Reaches afterSlip at 40 degrees and is capped there: 20 degrees gives 0.4 + 1.1 * 0.5 =
         // 0.95.
-        float val = beforeSlip + System.Math.Min((afterSlip - beforeSlip) * (angle / 40), afterSlip - beforeSlip);
+        float driftSlip = beforeSlip + System.Math.Min((afterSlip - beforeSlip) * (angle / 40), afterSlip - beforeSlip);
 
-        Debug.Log(val);
+        Debug.Log(driftSlip);
         // Uses the same drift test as DriftCounter: over 15 degrees and above 20 units/s.
         if (angle > 15)
         {
             if (rg.velocity.magnitude > 20)
             {
-                tireFriction.extremumSlip = val;
-                tireFriction.asymptoteSlip = val;
+                tireFriction.extremumSlip = driftSlip;
+                tireFriction.asymptoteSlip = driftSlip;
                 colliderBackLeft.sidewaysFriction = tireFriction;
                 colliderBackRight.sidewaysFriction = tireFriction;
                 return;

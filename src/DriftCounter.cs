@@ -34,7 +34,7 @@ public class DriftCounter : MonoBehaviour
 
     float drifttime;
     float notdrifttime;
-    int multplier;
+    int multiplier;
 
     public Slider multpSlider;
 
@@ -55,7 +55,7 @@ public class DriftCounter : MonoBehaviour
         drifttime = 0f;
         notdrifttime = 0f;
 
-        multplier = 1;
+        multiplier = 1;
     }
 
     // Update is called once per frame
@@ -94,7 +94,7 @@ public class DriftCounter : MonoBehaviour
 
                 // Points are slide degrees per second times the multiplier: 30 degrees for 1 s at
                 // X2 gives 60.
-                score += angle * Time.deltaTime * multplier;
+                score += angle * Time.deltaTime * multiplier;
                 scoreText.text = ((int)score).ToString();
                 drifttime += Time.deltaTime;
                 notdrifttime = 0;
@@ -109,17 +109,17 @@ public class DriftCounter : MonoBehaviour
         // count.
         if (drifttime >= 5)
         {
-            multplier += 1;
+            multiplier += 1;
             drifttime = 0;
-            multpText.text = "X" + multplier.ToString();
+            multpText.text = "X" + multiplier.ToString();
         }
 
         // Five seconds without drifting resets the multiplier to 1.
         if (notdrifttime >= 5)
         {
-            multplier = 1;
+            multiplier = 1;
             notdrifttime = 0;
-            multpText.text = "X" + multplier.ToString();
+            multpText.text = "X" + multiplier.ToString();
         }
     }
 

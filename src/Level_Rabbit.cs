@@ -71,8 +71,8 @@ public class Level_Rabbit : MonoBehaviour
         {
             // Distance is normalised by 200, so warnings fire below 50 units and above 80 units,
             // and failure at 44 units or less or at 90 units or more.
-            float dis = Vector3.Distance(Player.transform.position, Rabbit.transform.position);
-            distanceSlider.value = dis / 200;
+            float distance = Vector3.Distance(Player.transform.position, Rabbit.transform.position);
+            distanceSlider.value = distance / 200;
             if(distanceSlider.value < 0.25)
             {
                 warningText.text = "TOO CLOSE";
@@ -186,11 +186,11 @@ public class Level_Rabbit : MonoBehaviour
         // typer.
         typing = true;
         char[] characters = word.ToCharArray();
-        string temp = "";
+        string typed = "";
         for (int i = 0; i < characters.Length; i++)
         {
-            temp += characters[i];
-            storyText.text = temp;
+            typed += characters[i];
+            storyText.text = typed;
             // At 0.05 seconds per character, a 50 character line takes 2.5 seconds, plus the 2
             // second hold.
             yield return new WaitForSeconds(0.05f);

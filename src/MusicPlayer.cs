@@ -36,10 +36,10 @@ public class MusicPlayer : MonoBehaviour
         if (!source.isPlaying){
             currentClip = GetRandomClip();
             source.PlayOneShot(currentClip);
-            StartCoroutine(nameOftheSong());
+            StartCoroutine(showSongName());
         }
     }
-    IEnumerator nameOftheSong()
+    IEnumerator showSongName()
     {
         nowPlaying.text = "Now Playing: " + currentClip.name;
         yield return new WaitForSeconds(3);

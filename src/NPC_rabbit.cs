@@ -178,14 +178,14 @@ public class NPC_rabbit : MonoBehaviour
         // building children take their parent with them.
         if (other.gameObject.tag != "ground" && other.gameObject.tag != "rabbit")
         {
-            GameObject temp = null;
+            GameObject parent = null;
 
             if (other.gameObject.transform.parent != null)
-                temp = other.gameObject.transform.parent.gameObject;
+                parent = other.gameObject.transform.parent.gameObject;
 
-            if (temp != null && (temp.tag == "npc" || 
-                    temp.tag == "building"))
-                Destroy(temp);
+            if (parent != null && (parent.tag == "npc" || 
+                    parent.tag == "building"))
+                Destroy(parent);
             else
                 Destroy(other.gameObject);
         }

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class OverlayImgAnim : MonoBehaviour
 {
-    private float val = 1f;
+    private float shift = 1f;
     private bool direction;
     void Start()
     {
@@ -14,8 +14,8 @@ public class OverlayImgAnim : MonoBehaviour
 
     void Update()
     {
-        val = direction? 2 : -2;
+        shift = direction? 2 : -2;
         direction = !direction;
-        transform.position = new Vector3(transform.position.x + val, transform.position.y, transform.position.z);
+        transform.position = new Vector3(transform.position.x + shift, transform.position.y, transform.position.z);
     }
 }

@@ -31,10 +31,10 @@ public class SCR_minimap : MonoBehaviour
 
         // A world offset from the player base point is scaled into map units; for example, 100
         // units in x moves the marker about 7.78.
-        float a = (playerx - playerBasePoint.x) * scaleValx;
-        float b = (playerz - playerBasePoint.y) * scaleValz;
+        float offsetX = (playerx - playerBasePoint.x) * scaleValx;
+        float offsetZ = (playerz - playerBasePoint.y) * scaleValz;
 
-        this.transform.position = new Vector3(nodeBasePoint.x + a, this.transform.position.y, nodeBasePoint.y + b);
+        this.transform.position = new Vector3(nodeBasePoint.x + offsetX, this.transform.position.y, nodeBasePoint.y + offsetZ);
         float rot = player.transform.localRotation.eulerAngles.y;
         // The marker lies flat facing up (90 on x), and its z turn follows the player's heading.
         this.transform.rotation = Quaternion.Euler(90f, 0f, -rot);

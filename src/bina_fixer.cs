@@ -16,18 +16,18 @@ public class bina_fixer : MonoBehaviour
         turqbina = GameObject.FindGameObjectsWithTag("turqbina");
         Debug.Log("true");
 
-        foreach(GameObject i in turqbina){
-            i.transform.position = new Vector3(i.transform.position.x, -2f, i.transform.position.z);
-            i.transform.localScale = new Vector3(150,150,400);
+        foreach(GameObject bina in turqbina){
+            bina.transform.position = new Vector3(bina.transform.position.x, -2f, bina.transform.position.z);
+            bina.transform.localScale = new Vector3(150,150,400);
         }
 
-        foreach(GameObject i in violetbina){
-            i.transform.position = new Vector3(i.transform.position.x, -2f, i.transform.position.z);
-            i.transform.localScale = new Vector3(150,150,400);
+        foreach(GameObject bina in violetbina){
+            bina.transform.position = new Vector3(bina.transform.position.x, -2f, bina.transform.position.z);
+            bina.transform.localScale = new Vector3(150,150,400);
             // In play only, violet objects also get a 180-degree turn about Y and -90 degrees about
             // X; each run in the editor would add another turn.
             if (Application.isPlaying)
-                i.transform.rotation = Quaternion.Euler(-90,i.transform.rotation.eulerAngles.y + 180,0);
+                bina.transform.rotation = Quaternion.Euler(-90,bina.transform.rotation.eulerAngles.y + 180,0);
         }
     }
 

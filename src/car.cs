@@ -31,23 +31,23 @@ public class car : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        Vector3 positon = Vector3.zero;
+        Vector3 position = Vector3.zero;
         Quaternion rotation = Quaternion.identity;
 
-        colliderFrontLeft.GetWorldPose(out positon, out rotation);
-        wheelFrontleft.position = positon;
+        colliderFrontLeft.GetWorldPose(out position, out rotation);
+        wheelFrontleft.position = position;
         wheelFrontleft.rotation = rotation;
 
-        colliderFrontRight.GetWorldPose(out positon, out rotation);
-        wheelFrontRight.position = positon;
+        colliderFrontRight.GetWorldPose(out position, out rotation);
+        wheelFrontRight.position = position;
         wheelFrontRight.rotation = rotation*Quaternion.Euler(0f,0f,0f);
 
-        colliderBackLeft.GetWorldPose(out positon, out rotation);
-        wheelBackLeft.position = positon;
+        colliderBackLeft.GetWorldPose(out position, out rotation);
+        wheelBackLeft.position = position;
         wheelBackLeft.rotation = rotation;
 
-        colliderBackRight.GetWorldPose(out positon, out rotation);
-        wheelBackRight.position = positon;
+        colliderBackRight.GetWorldPose(out position, out rotation);
+        wheelBackRight.position = position;
         wheelBackRight.rotation = rotation*Quaternion.Euler(0f,0f,0f);
         setSliders();
     }
@@ -83,17 +83,17 @@ public class car : MonoBehaviour
         {
             colliderBackLeft.brakeTorque = 1000;
             colliderBackRight.brakeTorque = 1000;
-            WheelFrictionCurve temp = colliderBackLeft.sidewaysFriction;
-            temp.stiffness = 0.7f;
-            colliderBackLeft.sidewaysFriction = temp;
-            colliderBackRight.sidewaysFriction = temp;
+            WheelFrictionCurve tireFriction = colliderBackLeft.sidewaysFriction;
+            tireFriction.stiffness = 0.7f;
+            colliderBackLeft.sidewaysFriction = tireFriction;
+            colliderBackRight.sidewaysFriction = tireFriction;
         }
         else
         {
-            WheelFrictionCurve temp = colliderBackLeft.sidewaysFriction;
-            temp.stiffness = 1.5f;
-            colliderBackLeft.sidewaysFriction = temp;
-            colliderBackRight.sidewaysFriction = temp;
+            WheelFrictionCurve tireFriction = colliderBackLeft.sidewaysFriction;
+            tireFriction.stiffness = 1.5f;
+            colliderBackLeft.sidewaysFriction = tireFriction;
+            colliderBackRight.sidewaysFriction = tireFriction;
         }
     }
 

@@ -21,23 +21,23 @@ public class car2 : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        Vector3 positon = Vector3.zero;
+        Vector3 position = Vector3.zero;
         Quaternion rotation = Quaternion.identity;
 
-        colliderFrontLeft.GetWorldPose(out positon, out rotation);
-        wheelFrontleft.position = positon;
+        colliderFrontLeft.GetWorldPose(out position, out rotation);
+        wheelFrontleft.position = position;
         wheelFrontleft.rotation = rotation;
 
-        colliderFrontRight.GetWorldPose(out positon, out rotation);
-        wheelFrontRight.position = positon;
+        colliderFrontRight.GetWorldPose(out position, out rotation);
+        wheelFrontRight.position = position;
         wheelFrontRight.rotation = rotation*Quaternion.Euler(0f,0f,0f);
 
-        colliderBackLeft.GetWorldPose(out positon, out rotation);
-        wheelBackLeft.position = positon;
+        colliderBackLeft.GetWorldPose(out position, out rotation);
+        wheelBackLeft.position = position;
         wheelBackLeft.rotation = rotation;
 
-        colliderBackRight.GetWorldPose(out positon, out rotation);
-        wheelBackRight.position = positon;
+        colliderBackRight.GetWorldPose(out position, out rotation);
+        wheelBackRight.position = position;
         wheelBackRight.rotation = rotation*Quaternion.Euler(0f,0f,0f);
     }
 

@@ -148,22 +148,22 @@ public class car_add : MonoBehaviour
 
             // WheelFrictionCurve is a struct, so the copy must be edited and assigned back for the
             // change to take effect.
-            WheelFrictionCurve stiffSig;
-            stiffSig = colliderBackLeft.sidewaysFriction;
-            stiffSig.stiffness = 0.7f;
-            colliderBackLeft.sidewaysFriction = stiffSig;
-            colliderBackRight.sidewaysFriction = stiffSig;
+            WheelFrictionCurve tireFriction;
+            tireFriction = colliderBackLeft.sidewaysFriction;
+            tireFriction.stiffness = 0.7f;
+            colliderBackLeft.sidewaysFriction = tireFriction;
+            colliderBackRight.sidewaysFriction = tireFriction;
 
         }
         else //NORMAL MODE
         {
-            WheelFrictionCurve stiffSig;
-            stiffSig = colliderBackLeft.sidewaysFriction;
+            WheelFrictionCurve tireFriction;
+            tireFriction = colliderBackLeft.sidewaysFriction;
             // Stiffness is rewritten every physics step; 0.7 under the handbrake loosens the rear
             // for sliding, and 1.5 restores grip.
-            stiffSig.stiffness = 1.5f;
-            colliderBackLeft.sidewaysFriction = stiffSig;
-            colliderBackRight.sidewaysFriction = stiffSig;
+            tireFriction.stiffness = 1.5f;
+            colliderBackLeft.sidewaysFriction = tireFriction;
+            colliderBackRight.sidewaysFriction = tireFriction;
         }
 
 

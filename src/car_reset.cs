@@ -30,17 +30,17 @@ public class car_reset : MonoBehaviour
         // point at ground level.
         transform.position = new Vector3(transform.position.x, 0, transform.position.z);
         transform.rotation = Quaternion.Euler(0, transform.localEulerAngles.y, 0);
-        GameObject tMin = nodes[0];
+        GameObject nearest = nodes[0];
         float distance = Vector3.Distance(transform.position, nodes[0].transform.position);
         for (int i=1;i<nodes.Length;i++)
         {
             if(Vector3.Distance(transform.position,nodes[i].transform.position) < distance)
             {
-                tMin = nodes[i];
+                nearest = nodes[i];
                 distance = Vector3.Distance(transform.position, nodes[i].transform.position);
             }
         }
-        transform.position = tMin.transform.position;
+        transform.position = nearest.transform.position;
 
         // While isreset stays set for 0.2 s, holding R does not restart the reset every frame.
         yield return new WaitForSeconds(0.2f);

@@ -125,17 +125,17 @@ public class sanddBox_player : MonoBehaviour
         {
             colliderBackLeft.brakeTorque = 1000;
             colliderBackRight.brakeTorque = 1000;
-            WheelFrictionCurve temp = colliderBackLeft.sidewaysFriction;
-            temp.stiffness = 0.7f;
-            colliderBackLeft.sidewaysFriction = temp;
-            colliderBackRight.sidewaysFriction = temp;
+            WheelFrictionCurve tireFriction = colliderBackLeft.sidewaysFriction;
+            tireFriction.stiffness = 0.7f;
+            colliderBackLeft.sidewaysFriction = tireFriction;
+            colliderBackRight.sidewaysFriction = tireFriction;
         }
         else
         {
-            WheelFrictionCurve temp = colliderBackLeft.sidewaysFriction;
-            temp.stiffness = 1.5f;
-            colliderBackLeft.sidewaysFriction = temp;
-            colliderBackRight.sidewaysFriction = temp;
+            WheelFrictionCurve tireFriction = colliderBackLeft.sidewaysFriction;
+            tireFriction.stiffness = 1.5f;
+            colliderBackLeft.sidewaysFriction = tireFriction;
+            colliderBackRight.sidewaysFriction = tireFriction;
         }
     }
     private void lerpSteering()

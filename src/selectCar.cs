@@ -13,15 +13,15 @@ public class selectCar : MonoBehaviour
     [SerializeField]
     private List<GameObject> cars;
 
-    private Vector3 spawnVec;
-    private Quaternion spawnQuae;
+    private Vector3 spawnPosition;
+    private Quaternion spawnRotation;
     private GameObject swapped;
     // Start is called before the first frame update
     void Start()
     {
         Debug.Log(cars[0].name);
-        spawnVec = spawnPoint.position;
-        spawnQuae = spawnPoint.rotation;
+        spawnPosition = spawnPoint.position;
+        spawnRotation = spawnPoint.rotation;
     }
 
     // Update is called once per frame
@@ -48,9 +48,9 @@ public class selectCar : MonoBehaviour
             }
         }
     }
-    GameObject objectToDestroy(GameObject tempObject)
+    GameObject objectToDestroy(GameObject part)
     {
-        GameObject highestParent = tempObject;
+        GameObject highestParent = part;
         // The root object is destroyed, so the whole car goes, not just the collider child.
         while(highestParent.transform.parent != null)
         {
@@ -60,7 +60,7 @@ public class selectCar : MonoBehaviour
         return highestParent;
     }
 
-    IEnumerator deleteAndInstantiate(int val, GameObject toDestroy)
+    IEnumerator deleteAndInstantiate(int carIndex, GameObject toDestroy)
     {
         GameObject root = objectToDestroy(toDestroy);
         // Destroy waits for the frame's end, so a car already swapped this frame is not swapped
@@ -69,7 +69,7 @@ public class selectCar : MonoBehaviour
         swapped = root;
         Destroy(root);
         // The new car spawns at the spawn point's pose as captured at Start.
-        Instantiate(cars[val],spawnVec,spawnQuae);
+        Instantiate(cars[carIndex],spawnPosition,spawnRotation);
         yield return null; 
     }
 }
