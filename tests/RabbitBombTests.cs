@@ -12,17 +12,15 @@ public class RabbitBombTests
         return game;
     }
 
-    static string Text(string screen, string name) { return Play.Text(screen, name); }
-
     [Fact]
     public void RabbitWaitsForThePlayerToEnterTheHeader()
     {
         Session game = Level(1);
         Assert.Contains("enabled: \n", game.Do("wait 1", "state Player"));
-        Assert.Equal("", Text(game.Do("show"), "storyText"));
+        Assert.Equal("", Play.Text(game.Do("show"), "storyText"));
         Assert.Contains("no object Header", game.Do("enter Header Player", "wait 0.02", "state Header"));
         Assert.Contains("enabled: car_add\n", game.Do("wait 0.1", "state Player"));
-        Assert.NotEqual("", Text(game.Do("wait 0.1", "show"), "storyText"));
+        Assert.NotEqual("", Play.Text(game.Do("wait 0.1", "show"), "storyText"));
     }
 
     [Fact]
@@ -30,12 +28,12 @@ public class RabbitBombTests
     {
         Session game = RabbitBegun();
         const string first = "PASSENGER: I KNOW. YOU ONLY CALL ME WHEN SOMETHING IS REALLY IMPORTANT.";
-        string typed = Text(game.Do("show"), "storyText");
+        string typed = Play.Text(game.Do("show"), "storyText");
         Assert.StartsWith(typed, first);
         // A 0.05 s wait lasts three 0.02 s frames.
-        Assert.Equal(first.Substring(0, typed.Length + 10), Text(game.Do("wait 0.6", "show"), "storyText"));
-        Assert.Equal(first, Text(game.Do("wait 4.2", "show"), "storyText"));
-        Assert.Equal("W", Text(game.Do("wait 2", "show"), "storyText").Substring(0, 1));
+        Assert.Equal(first.Substring(0, typed.Length + 10), Play.Text(game.Do("wait 0.6", "show"), "storyText"));
+        Assert.Equal(first, Play.Text(game.Do("wait 4.2", "show"), "storyText"));
+        Assert.Equal("W", Play.Text(game.Do("wait 2", "show"), "storyText").Substring(0, 1));
     }
 
     [Fact]
@@ -108,11 +106,11 @@ public class RabbitBombTests
     public void BombTimerStartsAtThirtyAndCountsDown()
     {
         Session game = Level(2);
-        Assert.Equal("", Text(game.Do("wait 1", "show"), "timerText"));
+        Assert.Equal("", Play.Text(game.Do("wait 1", "show"), "timerText"));
         game.Do("speed Player 30", "wait 0.22");
-        float first = float.Parse(Text(game.Do("show"), "timerText"), CultureInfo.InvariantCulture);
+        float first = float.Parse(Play.Text(game.Do("show"), "timerText"), CultureInfo.InvariantCulture);
         Assert.InRange(first, 119.8f, 119.9f);
-        Assert.Equal((first - 1).ToString(CultureInfo.InvariantCulture), Text(game.Do("wait 1", "show"), "timerText"));
+        Assert.Equal((first - 1).ToString(CultureInfo.InvariantCulture), Play.Text(game.Do("wait 1", "show"), "timerText"));
     }
 
     [Fact]
